@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data;
+using System.Data.Common;
 using System.Runtime.Serialization;
 using BillTemplateTools.TemplateControl;
 using BillTemplateTools.HelpLib;
@@ -74,6 +75,61 @@ namespace BillTemplateTools
         /// </summary>
         [NonSerialized]
         public static bool UseSameRowFill;
+        /// <summary>
+        /// 录入控件中值被修改的次数。
+        /// </summary>
+        [NonSerialized]
+        private int valueModifyID;
+        /// <summary>
+        /// 正在由程序填充录入控件时为 true，此时不做同行填充。
+        /// </summary>
+        [NonSerialized]
+        private bool isFillingControls;
+
+        #region 构造函数和序列化
+
+        public BillTemplate()
+        {
+            this.drawObjectList = new BillTemplateItemList();
+        }
+
+        protected BillTemplate(SerializationInfo info, StreamingContext context)
+        {
+            this.templateName = info.GetString("templateName");
+            this.width = info.GetSingle("width");
+            this.height = info.GetSingle("height");
+            this.backgroundImage = (Image)info.GetValue("backgroundImage", typeof(Image));
+            this.backgroundImageAlign = info.GetInt32("backgroundImageAlign");
+            this.billCatalog = info.GetString("billCatalog");
+            this.drawObjectList = (BillTemplateItemList)info.GetValue("drawObjectList", typeof(BillTemplateItemList));
+            this.htFields = (Dictionary<string, List<BillTemplateItemBase>>)info.GetValue("htFields", typeof(Dictionary<string, List<BillTemplateItemBase>>));
+            this.preFillFieldInfos = (List<PreFillFieldInfo>)info.GetValue("preFillFieldInfos", typeof(List<PreFillFieldInfo>));
+            this.customPaperWidth = info.GetSingle("customPaperWidth");
+            this.customPaperHeight = info.GetSingle("customPaperHeight");
+            this.kind = (System.Drawing.Printing.PaperKind)info.GetValue("kind", typeof(System.Drawing.Printing.PaperKind));
+            this.rawKind = info.GetInt32("rawKind");
+            this.paperDirection = info.GetInt32("paperDirection");
+        }
+
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("templateName", this.templateName);
+            info.AddValue("width", this.width);
+            info.AddValue("height", this.height);
+            info.AddValue("backgroundImage", this.backgroundImage);
+            info.AddValue("backgroundImageAlign", this.backgroundImageAlign);
+            info.AddValue("billCatalog", this.billCatalog);
+            info.AddValue("drawObjectList", this.drawObjectList);
+            info.AddValue("htFields", this.htFields);
+            info.AddValue("preFillFieldInfos", this.preFillFieldInfos);
+            info.AddValue("customPaperWidth", this.customPaperWidth);
+            info.AddValue("customPaperHeight", this.customPaperHeight);
+            info.AddValue("kind", this.kind);
+            info.AddValue("rawKind", this.rawKind);
+            info.AddValue("paperDirection", this.paperDirection);
+        }
+
+        #endregion
 
         #region 字段属性
         public float CustomPaperWidth
@@ -181,9 +237,8 @@ namespace BillTemplateTools
         }
 
         /// <summary>
-        /// Read from the current config when the object is constructed. Deserialization does not
-        /// run field initializers, so after deserialization this field is null and
-        /// CustomerNameField will throw.
+        /// Read from the current config when the object is constructed; the deserialization
+        /// constructor runs this initializer too.
         /// </summary>
         [NonSerialized]
         private BillConfig myConfig = HelpLib.BillConfig.CurrentConfig;
@@ -237,6 +292,40 @@ namespace BillTemplateTools
         private void tsmEnablePrint_Click(object sender, EventArgs e)
         {
             SetCanPrint(sender, true);
+        }
+
+        /// <summary>
+        /// 右键菜单所在的录入控件。
+        /// </summary>
+        private static Control GetMenuSourceControl(object sender)
+        {
+            return ((ContextMenuStrip)((ToolStripItem)sender).Owner).SourceControl;
+        }
+
+        /// <summary>
+        /// 把录入控件及其元素移动一个像素：1 左，2 右，3 上，4 下。
+        /// </summary>
+        private void MoveItem(object sender, int direction)
+        {
+            Control control = GetMenuSourceControl(sender);
+            BillTemplateItemBase item = (BillTemplateItemBase)control.Tag;
+            int deltaX = direction == 1 ? -1 : (direction == 2 ? 1 : 0);
+            int deltaY = direction == 3 ? -1 : (direction == 4 ? 1 : 0);
+            item.Move(deltaX, deltaY);
+            control.Left += deltaX;
+            control.Top += deltaY;
+            if (BillTemplateItemBaseMoved != null)
+                BillTemplateItemBaseMoved(item, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// 设置元素是否打印，不打印的控件文本显示为灰色。
+        /// </summary>
+        private void SetCanPrint(object sender, bool canPrint)
+        {
+            Control control = GetMenuSourceControl(sender);
+            ((BillTemplateItemBase)control.Tag).CanPrint = canPrint;
+            control.ForeColor = canPrint ? SystemColors.WindowText : SystemColors.GrayText;
         }
         #endregion
        
@@ -295,6 +384,62 @@ namespace BillTemplateTools
             // target window.
             return Graphics.FromHwnd(target.Handle);
         }
+
+        /// <summary>
+        /// 在设计器中设计单据。
+        /// </summary>
+        public void DesignBill(BillDesignerCtrl designer, BackGroundPanel p)
+        {
+            InitializeContainerPanel(designer, p).Dispose();
+            designer.LoadTemplate(this);
+            designer.PreFillFieldInfos.Clear();
+            if (this.preFillFieldInfos != null)
+                designer.PreFillFieldInfos.AddRange(this.preFillFieldInfos);
+        }
+
+        /// <summary>
+        /// 显示单据的录入界面：每个有域名的元素一个录入控件，单据号码用文本框，其余用组合框。
+        /// </summary>
+        public void ShowBill(BackGroundPanel p)
+        {
+            InitializeContainerPanel(p, p).Dispose();
+            this.container = p.Panel1;
+
+            ContextMenuStrip menu = new ContextMenuStrip();
+            menu.Items.Add("Move left", null, new EventHandler(tsmMoveToLeft_Click));
+            menu.Items.Add("Move right", null, new EventHandler(tsmMoveToRight_Click));
+            menu.Items.Add("Move up", null, new EventHandler(tsmMoveToUp_Click));
+            menu.Items.Add("Move down", null, new EventHandler(tsmMoveToBottom_Click));
+            menu.Items.Add("Cancel print", null, new EventHandler(tsmCancelPrint_Click));
+            menu.Items.Add("Enable print", null, new EventHandler(tsmEnablePrint_Click));
+
+            for (int i = 0; i < this.drawObjectList.Count; i++)
+            {
+                BillTemplateItemBase item = this.drawObjectList[i];
+                if (string.IsNullOrEmpty(item.FieldName))
+                    continue;
+                Control control;
+                if (item.IsBillNo)
+                {
+                    // 组合框不引发 DoubleClick，单据号码用文本框。
+                    control = new TextBox();
+                    control.DoubleClick += new EventHandler(DoubleClicked);
+                }
+                else
+                {
+                    ComboBox comboBox = new ComboBox();
+                    comboBox.Items.AddRange(GetFieldValues(item));
+                    comboBox.SelectedIndexChanged += new EventHandler(control_SelectedIndexChanged);
+                    control = comboBox;
+                }
+                control.Bounds = Rectangle.Round(item.GetBound());
+                control.Tag = item;
+                control.TextChanged += new EventHandler(control_TextChanged);
+                control.ContextMenuStrip = menu;
+                this.container.Controls.Add(control);
+            }
+            this.controlCreated = true;
+        }
         #endregion
 
 
@@ -323,6 +468,121 @@ namespace BillTemplateTools
             control.Text = "";
         }
 
+        /// <summary>
+        /// 录入控件的下拉项：非同行感知取 NonSameRowIDDatas，同行感知取同行数据表中的该列。
+        /// </summary>
+        private object[] GetFieldValues(BillTemplateItemBase item)
+        {
+            List<object> values = new List<object>();
+            if (item.UseNonSameIDPerception && this.NonSameRowIDDatas.ContainsKey(item.FieldName))
+                values.AddRange(this.NonSameRowIDDatas[item.FieldName]);
+            else if (item.UseSameIDPerception && !string.IsNullOrEmpty(item.SameRowID))
+                foreach (DataRow row in this.SameRowIDDatas[item.SameRowID].Rows)
+                    if (!values.Contains(row[item.FieldName].ToString()))
+                        values.Add(row[item.FieldName].ToString());
+            return values.ToArray();
+        }
+
+        /// <summary>
+        /// 用 row 中的值填充录入控件（source 除外）；sameRowID 不为 null 时只填充该同行组。
+        /// </summary>
+        private void FillControls(DataRow row, Control source, string sameRowID)
+        {
+            this.isFillingControls = true;
+            foreach (Control control in this.container.Controls)
+            {
+                BillTemplateItemBase item = control.Tag as BillTemplateItemBase;
+                if (item == null || control == source || !row.Table.Columns.Contains(item.FieldName)
+                    || (sameRowID != null && item.SameRowID != sameRowID))
+                    continue;
+                if (row[item.FieldName] == DBNull.Value)
+                    SetControlEmptyText(control);
+                else
+                    control.Text = row[item.FieldName].ToString();
+            }
+            this.isFillingControls = false;
+        }
+
+        /// <summary>
+        /// 用指定的数据提供程序执行查询，参数按顺序对应 SQL 中的 ?。
+        /// </summary>
+        private DataTable GetDataTable(string provider, string connectionString, string sql, params object[] parameterValues)
+        {
+            using (DbConnection conn = DbProviderFactories.GetFactory(provider).CreateConnection())
+            {
+                conn.ConnectionString = connectionString;
+                conn.Open();
+                using (DbCommand cmd = conn.CreateCommand())
+                {
+                    cmd.CommandText = sql;
+                    foreach (object value in parameterValues)
+                    {
+                        DbParameter parameter = cmd.CreateParameter();
+                        parameter.Value = value;
+                        cmd.Parameters.Add(parameter);
+                    }
+                    DataTable table = new DataTable();
+                    using (DbDataReader reader = cmd.ExecuteReader())
+                        table.Load(reader);
+                    return table;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 按同行标识读取各同行组中域的不同值。
+        /// </summary>
+        private void LoadSameRowIDDatas()
+        {
+            Dictionary<string, List<string>> rowFields = new Dictionary<string, List<string>>();
+            foreach (KeyValuePair<string, List<BillTemplateItemBase>> field in this.Fields)
+                foreach (BillTemplateItemBase item in field.Value)
+                {
+                    if (string.IsNullOrEmpty(item.SameRowID))
+                        continue;
+                    if (!rowFields.ContainsKey(item.SameRowID))
+                        rowFields.Add(item.SameRowID, new List<string>());
+                    if (!rowFields[item.SameRowID].Contains(field.Key))
+                        rowFields[item.SameRowID].Add(field.Key);
+                }
+
+            this.sameRowIDDataTables = new Dictionary<string, DataTable>();
+            foreach (KeyValuePair<string, List<string>> row in rowFields)
+                this.sameRowIDDataTables.Add(row.Key, GetDataTable(this.myConfig.DataProvider, this.myConfig.ConnectionString,
+                    "SELECT DISTINCT [" + string.Join("], [", row.Value) + "] FROM [" + this.DBName + "]"));
+            this.isLoadedSameRowIDDatas = true;
+        }
+
+        /// <summary>
+        /// 读取不属于同行组的各域的不同值；有预置信息的域从预置的数据源读取。
+        /// </summary>
+        private void Load()
+        {
+            this.nonSameRowIDFieldAutoCompleteSource = new Dictionary<string, string[]>();
+            foreach (KeyValuePair<string, List<BillTemplateItemBase>> field in this.Fields)
+            {
+                if (field.Value.Exists(item => !string.IsNullOrEmpty(item.SameRowID)))
+                    continue;
+                string sql = "SELECT DISTINCT [" + field.Key + "] FROM [" + this.DBName + "]";
+                DataTable table;
+                PreFillFieldInfo info = this.preFillFieldInfos == null ? null
+                    : this.preFillFieldInfos.Find(i => i.IsPreConn && i.PreFillFieldName == field.Key);
+                if (info != null)
+                    table = GetDataTable(info.PreFillProvider, info.PreFillConnStr,
+                        "SELECT DISTINCT [" + info.PreFillDBFieldName + "] FROM [" + info.PreFillTableName + "]");
+                else
+                    table = GetDataTable(this.myConfig.DataProvider, this.myConfig.ConnectionString, sql);
+
+                string[] values = new string[table.Rows.Count];
+                for (int i = 0; i < values.Length; i++)
+                    values[i] = table.Rows[i][0].ToString();
+                this.nonSameRowIDFieldAutoCompleteSource.Add(field.Key, values);
+            }
+            this.isLoadedNonSameRowIDDatas = true;
+            if (LoadedAutoCompleteDatas != null)
+                LoadedAutoCompleteDatas(this, EventArgs.Empty);
+        }
+
         #endregion
 
         #region 保存单据
@@ -338,6 +598,30 @@ namespace BillTemplateTools
         {
             // Passes null for the last argument.
             return GetAccessInsertSqlAndParameters(ref insertParameterTypeAndValueList, ref iSucess, billState, null);
+        }
+
+        /// <summary>
+        /// Access保存：每个域一列一个参数，最后是单据状态；单据号码为空时 iSucess 为 false。
+        /// </summary>
+        /// <param name="tableName">为空时使用 DBName。</param>
+        public string GetAccessInsertSqlAndParameters(ref List<ParameterDataTypeAndParameterValue> insertParameterTypeAndValueList, ref bool iSucess, string billState, string tableName)
+        {
+            insertParameterTypeAndValueList = new List<ParameterDataTypeAndParameterValue>();
+            iSucess = true;
+            List<string> columns = new List<string>();
+            foreach (KeyValuePair<string, List<BillTemplateItemBase>> field in this.Fields)
+            {
+                string value = Convert.ToString(field.Value[0].ItemValue);
+                if (value == "" && field.Value.Exists(item => item.IsBillNo))
+                    iSucess = false;
+                columns.Add(field.Key);
+                insertParameterTypeAndValueList.Add(new ParameterDataTypeAndParameterValue { ParameterDataType = DbType.String, ParameterValue = value });
+            }
+            columns.Add("BillState");
+            insertParameterTypeAndValueList.Add(new ParameterDataTypeAndParameterValue { ParameterDataType = DbType.String, ParameterValue = billState });
+
+            return "INSERT INTO [" + (string.IsNullOrEmpty(tableName) ? this.DBName : tableName) + "] (["
+                + string.Join("], [", columns) + "]) VALUES (" + string.Join(", ", columns.ConvertAll(column => "?")) + ")";
         }
         #endregion
 
@@ -359,6 +643,26 @@ namespace BillTemplateTools
             control_SelectedIndexChanged(sender, e);
         }
 
+        /// <summary>
+        /// 记下录入的值；开启同行填充时，用同行数据中该列等于此值的第一行填充同行的其他控件。
+        /// </summary>
+        private void control_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Control control = (Control)sender;
+            BillTemplateItemBase item = (BillTemplateItemBase)control.Tag;
+            item.ItemValue = control.Text;
+            this.valueModifyID++;
+            if (this.isFillingControls || !UseSameRowFill || !item.UseSameIDPerception || string.IsNullOrEmpty(item.SameRowID))
+                return;
+
+            foreach (DataRow row in this.SameRowIDDatas[item.SameRowID].Rows)
+                if (row[item.FieldName].ToString() == control.Text)
+                {
+                    FillControls(row, control, item.SameRowID);
+                    break;
+                }
+        }
+
         #endregion
 
         /// <summary>
@@ -369,6 +673,22 @@ namespace BillTemplateTools
         private void DoubleClicked(object sender, EventArgs args)
         {
             OpenData(sender, args);
+        }
+
+        /// <summary>
+        /// 按单据号码读取单据，填充所有录入控件。
+        /// </summary>
+        private void OpenData(object sender, EventArgs args)
+        {
+            Control control = (Control)sender;
+            string billNoField = ((BillTemplateItemBase)control.Tag).FieldName;
+            DataTable table = GetDataTable(this.myConfig.DataProvider, this.myConfig.ConnectionString,
+                "SELECT * FROM [" + this.DBName + "] WHERE [" + billNoField + "] = ?", control.Text);
+            if (table.Rows.Count == 0)
+                return;
+            FillControls(table.Rows[0], null, null);
+            if (RecordChanged != null)
+                RecordChanged(this, EventArgs.Empty);
         }
 
         #region 生成单据搜索条件

@@ -540,11 +540,6 @@ namespace BillTemplateTools
             set { isBillNo = value; }
         }
 
-        /// <summary>
-        /// This field is NonSerialized but the same-row flag is not. After deserialization
-        /// UseNonSameIDPerception is always false, while UseSameIDPerception keeps its saved value.
-        /// </summary>
-        [NonSerialized]
         private bool useNonSameIDPerception;
 
         private bool useSameIDPerception;
@@ -586,6 +581,34 @@ namespace BillTemplateTools
         {
             this.SameWidthToTarget(targetObject);
             this.SameHeightToTarget(targetObject);
+        }
+
+        /// <summary>
+        /// 保持位置，宽度取目标元素的宽度。
+        /// </summary>
+        public virtual void SameWidthToTarget(BillTemplateItemBase targetObject)
+        {
+            RectangleF rect = this.GetBound();
+            rect.Width = targetObject.GetBound().Width;
+            this.SetBound(rect);
+        }
+
+        /// <summary>
+        /// 保持位置，高度取目标元素的高度。
+        /// </summary>
+        public virtual void SameHeightToTarget(BillTemplateItemBase targetObject)
+        {
+            RectangleF rect = this.GetBound();
+            rect.Height = targetObject.GetBound().Height;
+            this.SetBound(rect);
+        }
+
+        /// <summary>
+        /// 设置元素的选中状态，供工具和设计器使用。
+        /// </summary>
+        internal void SetSelected(bool value)
+        {
+            this.selected = value;
         }
 
         /// <summary>

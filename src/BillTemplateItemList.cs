@@ -11,9 +11,14 @@ namespace BillTemplateTools
     public class BillTemplateItemList
     {
         /// <summary>
-        /// Starts out null, so Count, the indexer and Add throw until the list is assigned.
+        /// Created by the constructor.
         /// </summary>
         List<BillTemplateItemBase> graphicsList = null;
+
+        public BillTemplateItemList()
+        {
+            this.graphicsList = new List<BillTemplateItemBase>();
+        }
 
         public int Count
         {

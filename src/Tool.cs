@@ -24,6 +24,27 @@ namespace BillTemplateTools
 
         public event EventHandler DrawObjectBoundChanged;
 
+        /// <summary>
+        /// 供派生工具引发事件，元素作为 sender。
+        /// </summary>
+        protected void OnAddingNewDrawObject(BillTemplateItemBase drawObject)
+        {
+            if (AddingNewDrawObject != null)
+                AddingNewDrawObject(drawObject, EventArgs.Empty);
+        }
+
+        protected void OnSelectedChanged(BillTemplateItemBase drawObject)
+        {
+            if (SelectedChanged != null)
+                SelectedChanged(drawObject, EventArgs.Empty);
+        }
+
+        protected void OnDrawObjectBoundChanged(BillTemplateItemBase drawObject)
+        {
+            if (DrawObjectBoundChanged != null)
+                DrawObjectBoundChanged(drawObject, EventArgs.Empty);
+        }
+
         #endregion
 
         #region Mouse Events

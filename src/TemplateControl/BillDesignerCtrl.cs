@@ -13,6 +13,54 @@ namespace BillTemplateTools.TemplateControl
     public partial class BillDesignerCtrl : UserControl
     {
         private IContainer components;
+
+        #region 构造函数
+
+        public BillDesignerCtrl()
+        {
+            InitializeComponent();
+            this.graphicsList = new BillTemplateItemList();
+
+            // 顺序与 DrawToolType 一致。
+            this.tools[(int)DrawToolType.Pointer] = new ToolPointer();
+            this.tools[(int)DrawToolType.Rectangle] = new ToolRectangle();
+            this.tools[(int)DrawToolType.CheckBoxRectangle] = new ToolCheckBoxRectangle();
+            this.tools[(int)DrawToolType.ContinuousCell] = new ToolContinuous();
+            this.tools[(int)DrawToolType.DiscontinuousCell] = new ToolDiscontinuous();
+            this.tools[(int)DrawToolType.Picture] = new ToolDrawPicture();
+            foreach (Tool tool in this.tools)
+            {
+                tool.AddingNewDrawObject += new EventHandler(tool_AddingNewDrawObject);
+                tool.SelectedChanged += new EventHandler(tool_SelectedChanged);
+                tool.DrawObjectBoundChanged += new EventHandler(tool_DrawObjectBoundChanged);
+            }
+            this.DoubleBuffered = true;
+        }
+
+        private void InitializeComponent()
+        {
+            this.components = new Container();
+            this.contextMenuStrip1 = new ContextMenuStrip(this.components);
+            this.tspFieldSetting = new ToolStripMenuItem("Field settings", null, new EventHandler(tspFieldSetting_Click));
+            this.tspDelItem = new ToolStripMenuItem("Delete", null, new EventHandler(tspDel_Click));
+            this.tspCopyItem = new ToolStripMenuItem("Copy", null, new EventHandler(tspCopy_Click));
+            this.tspPasterItem = new ToolStripMenuItem("Paste", null, new EventHandler(tspPaster_Click));
+            this.tspSelectAll = new ToolStripMenuItem("Select all", null, new EventHandler(tspSelectAll_Click));
+            this.toolStripSeparator1 = new ToolStripSeparator();
+            this.tspTemplateProperty = new ToolStripMenuItem("Template properties", null, new EventHandler(tspTemplateProperty_Click));
+            this.contextMenuStrip1.Items.AddRange(new ToolStripItem[] {
+                this.tspFieldSetting,
+                this.tspDelItem,
+                this.tspCopyItem,
+                this.tspPasterItem,
+                this.tspSelectAll,
+                this.toolStripSeparator1,
+                this.tspTemplateProperty});
+            this.ContextMenuStrip = this.contextMenuStrip1;
+            this.BackColor = Color.White;
+        }
+
+        #endregion
         #region 对象集合
 
         /// <summary>
@@ -88,9 +136,17 @@ namespace BillTemplateTools.TemplateControl
         }
 
         /// <summary>
-        /// A get-only auto property, so it can only be set in a constructor.
+        /// 第一个选中的元素，没有选中时为 null。
         /// </summary>
-        public BillTemplateItemBase FirstSelectedDrawObject { get; }
+        public BillTemplateItemBase FirstSelectedDrawObject
+        {
+            get
+            {
+                foreach (BillTemplateItemBase obj in this.graphicsList.Selection)
+                    return obj;
+                return null;
+            }
+        }
 
         //打印纸的相应属性
         private float customPaperWidth;
@@ -100,6 +156,11 @@ namespace BillTemplateTools.TemplateControl
 
         [NonSerialized]
         private Point currentLocation;
+
+        /// <summary>
+        /// 复制的元素。
+        /// </summary>
+        private List<BillTemplateItemBase> copiedObjects = new List<BillTemplateItemBase>();
 
         //模板中预设的信息。
         private List<PreFillFieldInfo> preFillFieldInfos = new List<PreFillFieldInfo>();
@@ -188,6 +249,178 @@ namespace BillTemplateTools.TemplateControl
         {
         }
 
+        /// <summary>
+        /// 元素移动后通知外部并重绘。
+        /// </summary>
+        public void BillPanle_Move(object sender, EventArgs e)
+        {
+            this.OnDrawObjectBoundChanged(sender as BillTemplateItemBase);
+            this.Refresh();
+        }
+
+        protected virtual void OnSelectedDrawObjectChanged(BillTemplateItemBase drawObject)
+        {
+            if (SelectedDrawObjectChanged != null)
+                SelectedDrawObjectChanged(drawObject, EventArgs.Empty);
+        }
+
+        protected virtual void OnDrawObjectBoundChanged(BillTemplateItemBase drawObject)
+        {
+            if (DrawObjectBoundChanged != null)
+                DrawObjectBoundChanged(drawObject, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// 载入模板的元素、名称、类型、打印纸和背景。
+        /// </summary>
+        public void LoadTemplate(BillTemplate template)
+        {
+            this.graphicsList = template.DrawObjectList;
+            this.templateName = template.TemplateName;
+            this.billCatalog = template.BillCatalog;
+            this.kind = template.Kind;
+            this.rawKind = template.RawKind;
+            this.customPaperWidth = template.CustomPaperWidth;
+            this.customPaperHeight = template.CustomPaperHeight;
+            this.SetTemplateBgImage(template.BackgroundImage);
+            this.Refresh();
+            if (LoadedTemplate != null)
+                LoadedTemplate(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// 由设计器的内容生成单据模板，元素按域名放入 Fields。
+        /// </summary>
+        public BillTemplate GetTemplate()
+        {
+            BillTemplate template = new BillTemplate();
+            template.Width = this.Width;
+            template.Height = this.Height;
+            template.TemplateName = this.templateName;
+            template.BillCatalog = this.billCatalog;
+            template.Kind = this.kind;
+            template.RawKind = this.rawKind;
+            template.CustomPaperWidth = this.customPaperWidth;
+            template.CustomPaperHeight = this.customPaperHeight;
+            template.BackgroundImage = this.BackgroundImage;
+            template.DrawObjectList = this.graphicsList;
+            template.PreFillFieldInfos = new List<PreFillFieldInfo>(this.preFillFieldInfos);
+            for (int i = 0; i < this.graphicsList.Count; i++)
+            {
+                BillTemplateItemBase obj = this.graphicsList[i];
+                if (string.IsNullOrEmpty(obj.FieldName))
+                    continue;
+                if (!template.Fields.ContainsKey(obj.FieldName))
+                    template.Fields.Add(obj.FieldName, new List<BillTemplateItemBase>());
+                template.Fields[obj.FieldName].Add(obj);
+            }
+            return template;
+        }
+
+        /// <summary>
+        /// 删除选中的元素。
+        /// </summary>
+        public void DeleteSelect()
+        {
+            for (int i = this.graphicsList.Count - 1; i >= 0; i--)
+                if (this.graphicsList[i].Selected)
+                    this.graphicsList.RemoveAt(i);
+        }
+
+        /// <summary>
+        /// 保存选中元素的副本。
+        /// </summary>
+        public void Copy()
+        {
+            this.copiedObjects.Clear();
+            foreach (BillTemplateItemBase obj in this.graphicsList.Selection)
+                this.copiedObjects.Add(obj.Clone());
+        }
+
+        /// <summary>
+        /// 把复制的元素粘贴到最近一次按下鼠标的位置，并选中它们。
+        /// </summary>
+        public void Paste()
+        {
+            if (this.copiedObjects.Count == 0)
+                return;
+            for (int i = 0; i < this.graphicsList.Count; i++)
+                this.graphicsList[i].SetSelected(false);
+
+            PointF origin = this.copiedObjects[0].GetBound().Location;
+            foreach (BillTemplateItemBase obj in this.copiedObjects)
+            {
+                BillTemplateItemBase copy = obj.CopyBillTemplateItem();
+                copy.Move(this.currentLocation.X - origin.X, this.currentLocation.Y - origin.Y);
+                copy.SetSelected(true);
+                this.graphicsList.Add(copy);
+            }
+            this.Refresh();
+        }
+
+        /// <summary>
+        /// 模板属性对话框：名称、类型、打印纸。
+        /// </summary>
+        public void SetTemplateOption()
+        {
+            using (Form dialog = new Form())
+            {
+                TextBox txtName = new TextBox();
+                txtName.Text = this.templateName;
+                TextBox txtCatalog = new TextBox();
+                txtCatalog.Text = this.billCatalog;
+                ComboBox cmbKind = new ComboBox();
+                cmbKind.DropDownStyle = ComboBoxStyle.DropDownList;
+                foreach (object paperKind in Enum.GetValues(typeof(System.Drawing.Printing.PaperKind)))
+                    cmbKind.Items.Add(paperKind);
+                cmbKind.SelectedItem = this.kind;
+                NumericUpDown numWidth = new NumericUpDown();
+                NumericUpDown numHeight = new NumericUpDown();
+                numWidth.Maximum = numHeight.Maximum = 10000;
+                numWidth.DecimalPlaces = numHeight.DecimalPlaces = 2;
+                numWidth.Value = (decimal)this.customPaperWidth;
+                numHeight.Value = (decimal)this.customPaperHeight;
+
+                Control[] fields = new Control[] { txtName, txtCatalog, cmbKind, numWidth, numHeight };
+                string[] labels = new string[] { "Template name", "Catalog", "Paper kind", "Paper width", "Paper height" };
+                for (int i = 0; i < fields.Length; i++)
+                {
+                    Label label = new Label();
+                    label.Text = labels[i];
+                    label.SetBounds(10, 13 + i * 30, 100, 20);
+                    fields[i].SetBounds(110, 10 + i * 30, 170, 23);
+                    dialog.Controls.Add(label);
+                    dialog.Controls.Add(fields[i]);
+                }
+
+                Button btnOK = new Button();
+                btnOK.Text = "OK";
+                btnOK.DialogResult = DialogResult.OK;
+                btnOK.SetBounds(110, 165, 80, 25);
+                Button btnCancel = new Button();
+                btnCancel.Text = "Cancel";
+                btnCancel.DialogResult = DialogResult.Cancel;
+                btnCancel.SetBounds(200, 165, 80, 25);
+                dialog.Controls.Add(btnOK);
+                dialog.Controls.Add(btnCancel);
+                dialog.AcceptButton = btnOK;
+                dialog.CancelButton = btnCancel;
+                dialog.Text = "Template properties";
+                dialog.FormBorderStyle = FormBorderStyle.FixedDialog;
+                dialog.StartPosition = FormStartPosition.CenterParent;
+                dialog.ClientSize = new Size(290, 200);
+
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    this.templateName = txtName.Text;
+                    this.billCatalog = txtCatalog.Text;
+                    this.kind = (System.Drawing.Printing.PaperKind)cmbKind.SelectedItem;
+                    this.customPaperWidth = (float)numWidth.Value;
+                    this.customPaperHeight = (float)numHeight.Value;
+                }
+            }
+        }
+
         #endregion
 
         #region  事件
@@ -198,7 +431,70 @@ namespace BillTemplateTools.TemplateControl
         public event EventHandler DrawObjectBoundChanged;
         #endregion
 
+        #region 绘制和鼠标
+
+        /// <summary>
+        /// 从最后一个元素画起，索引0（最新的元素）在最上层。
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            for (int i = this.graphicsList.Count - 1; i >= 0; i--)
+                this.graphicsList[i].Draw(e.Graphics);
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            this.currentLocation = e.Location;
+            if (e.Button == MouseButtons.Left)
+                using (Graphics g = this.CreateGraphics())
+                    this.tools[(int)this.activeTool].OnMouseDown(this, e, g);
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (e.Button == MouseButtons.Left)
+                using (Graphics g = this.CreateGraphics())
+                    this.tools[(int)this.activeTool].OnMouseMove(this, e, g);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (e.Button == MouseButtons.Left)
+                this.tools[(int)this.activeTool].OnMouseUp(this, e);
+        }
+
+        #endregion
+
         #region 设计器右键菜单事件
+        private void tspFieldSetting_Click(object sender, EventArgs e)
+        {
+            BillTemplateItemBase obj = this.FirstSelectedDrawObject;
+            if (obj == null)
+                return;
+            using (Form dialog = new Form())
+            {
+                PropertyGrid grid = new PropertyGrid();
+                grid.Dock = DockStyle.Fill;
+                grid.SelectedObject = obj;
+                dialog.Controls.Add(grid);
+                dialog.Text = "Field settings";
+                dialog.StartPosition = FormStartPosition.CenterParent;
+                dialog.ShowDialog(this);
+            }
+            this.Refresh();
+        }
+
+        private void tspSelectAll_Click(object sender, EventArgs e)
+        {
+            for (int i = 0; i < this.graphicsList.Count; i++)
+                this.graphicsList[i].SetSelected(true);
+            this.Refresh();
+        }
+
         private void tspTemplateProperty_Click(object sender, EventArgs e)
         {
             SetTemplateOption();
