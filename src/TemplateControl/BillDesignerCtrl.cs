@@ -460,11 +460,14 @@ namespace BillTemplateTools.TemplateControl
                     this.tools[(int)this.activeTool].OnMouseMove(this, e, g);
         }
 
+        /// <summary>
+        /// 工具先处理，MouseUp 事件的处理程序看到的是工具处理后的状态（如恢复为指针工具）。
+        /// </summary>
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            base.OnMouseUp(e);
             if (e.Button == MouseButtons.Left)
                 this.tools[(int)this.activeTool].OnMouseUp(this, e);
+            base.OnMouseUp(e);
         }
 
         #endregion
@@ -480,7 +483,14 @@ namespace BillTemplateTools.TemplateControl
                 PropertyGrid grid = new PropertyGrid();
                 grid.Dock = DockStyle.Fill;
                 grid.SelectedObject = obj;
+                Button btnClose = new Button();
+                btnClose.Text = "Close";
+                btnClose.Dock = DockStyle.Bottom;
+                btnClose.DialogResult = DialogResult.OK;
                 dialog.Controls.Add(grid);
+                dialog.Controls.Add(btnClose);
+                dialog.CancelButton = btnClose;
+                dialog.ClientSize = new Size(360, 640);
                 dialog.Text = "Field settings";
                 dialog.StartPosition = FormStartPosition.CenterParent;
                 dialog.ShowDialog(this);
