@@ -563,7 +563,6 @@ namespace BillTemplateTools
             {
                 if (field.Value.Exists(item => !string.IsNullOrEmpty(item.SameRowID)))
                     continue;
-                string sql = "SELECT DISTINCT [" + field.Key + "] FROM [" + this.DBName + "]";
                 DataTable table;
                 PreFillFieldInfo info = this.preFillFieldInfos == null ? null
                     : this.preFillFieldInfos.Find(i => i.IsPreConn && i.PreFillFieldName == field.Key);
@@ -571,7 +570,8 @@ namespace BillTemplateTools
                     table = GetDataTable(info.PreFillProvider, info.PreFillConnStr,
                         "SELECT DISTINCT [" + info.PreFillDBFieldName + "] FROM [" + info.PreFillTableName + "]");
                 else
-                    table = GetDataTable(this.myConfig.DataProvider, this.myConfig.ConnectionString, sql);
+                    table = GetDataTable(this.myConfig.DataProvider, this.myConfig.ConnectionString,
+                        "SELECT DISTINCT [" + field.Key + "] FROM [" + this.DBName + "]");
 
                 string[] values = new string[table.Rows.Count];
                 for (int i = 0; i < values.Length; i++)

@@ -417,8 +417,8 @@ namespace BillTemplateTools
         /// </summary>
         public bool Selected
         {
-            // This property has no setter. The selection state is changed only inside the class
-            // hierarchy.
+            // This property has no setter. The tools and the designer change the selection state
+            // through SetSelected.
             get { return selected; }
         }
 
