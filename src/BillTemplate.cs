@@ -364,7 +364,7 @@ namespace BillTemplateTools
             p.Size = target.Size;
             // Setting the scroll range to the full template size lets the user scroll to every
             // part of a scaled template.
-            p.Panel1.AutoScrollMaxSize = p.Size;
+            p.Panel1.AutoScrollMinSize = p.Size;
 
             // The panel is made at least as wide as its content and at least as wide as its
             // preferred layout width, so content is not clipped horizontally.

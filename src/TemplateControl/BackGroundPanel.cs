@@ -7,11 +7,11 @@ namespace BillTemplateTools.TemplateControl
     /// </summary>
     public class BackGroundPanel : UserControl
     {
-        private BackGroundScrollPanel panel1;
+        private Panel panel1;
 
         public BackGroundPanel()
         {
-            this.panel1 = new BackGroundScrollPanel();
+            this.panel1 = new Panel();
             this.panel1.Dock = DockStyle.Fill;
             this.panel1.AutoScroll = true;
             this.Controls.Add(this.panel1);
@@ -20,7 +20,7 @@ namespace BillTemplateTools.TemplateControl
         /// <summary>
         /// 承载设计器或录入控件的面板。
         /// </summary>
-        public BackGroundScrollPanel Panel1
+        public Panel Panel1
         {
             get { return panel1; }
         }
