@@ -51,9 +51,9 @@ namespace BillTemplateTools
         /// fill them again.
         /// </summary>
         [NonSerialized]
-        private Control currentFocesControl;
+        private Control currentFocusControl;
         [NonSerialized]
-        private TextBox preFocesControl;
+        private TextBox preFocusControl;
         [NonSerialized]
         private Dictionary<string, System.Data.DataTable> sameRowIDDataTables;
         [NonSerialized]

@@ -44,7 +44,7 @@ namespace BillTemplateTools.TemplateControl
             this.tspFieldSetting = new ToolStripMenuItem("Field settings", null, new EventHandler(tspFieldSetting_Click));
             this.tspDelItem = new ToolStripMenuItem("Delete", null, new EventHandler(tspDel_Click));
             this.tspCopyItem = new ToolStripMenuItem("Copy", null, new EventHandler(tspCopy_Click));
-            this.tspPasterItem = new ToolStripMenuItem("Paste", null, new EventHandler(tspPaster_Click));
+            this.tspPasteItem = new ToolStripMenuItem("Paste", null, new EventHandler(tspPaste_Click));
             this.tspSelectAll = new ToolStripMenuItem("Select all", null, new EventHandler(tspSelectAll_Click));
             this.toolStripSeparator1 = new ToolStripSeparator();
             this.tspTemplateProperty = new ToolStripMenuItem("Template properties", null, new EventHandler(tspTemplateProperty_Click));
@@ -52,7 +52,7 @@ namespace BillTemplateTools.TemplateControl
                 this.tspFieldSetting,
                 this.tspDelItem,
                 this.tspCopyItem,
-                this.tspPasterItem,
+                this.tspPasteItem,
                 this.tspSelectAll,
                 this.toolStripSeparator1,
                 this.tspTemplateProperty});
@@ -84,7 +84,7 @@ namespace BillTemplateTools.TemplateControl
         private ToolStripMenuItem tspFieldSetting;
         private ToolStripMenuItem tspDelItem;
         private ToolStripMenuItem tspCopyItem;
-        private ToolStripMenuItem tspPasterItem;
+        private ToolStripMenuItem tspPasteItem;
         private ToolStripMenuItem tspSelectAll;
         private ToolStripSeparator toolStripSeparator1;
         private ToolStripMenuItem tspTemplateProperty;
@@ -522,7 +522,7 @@ namespace BillTemplateTools.TemplateControl
             Copy();
         }
 
-        private void tspPaster_Click(object sender, EventArgs e)
+        private void tspPaste_Click(object sender, EventArgs e)
         {
             Paste();
         }
