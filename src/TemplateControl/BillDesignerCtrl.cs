@@ -90,12 +90,9 @@ namespace BillTemplateTools.TemplateControl
         private ToolStripMenuItem tspTemplateProperty;
 
         #region 字段，属性
-        //The active drawing tool
         BillTemplateItemList graphicsList = null;
-        /// <summary>
-        /// new DrawToolType() is 0, which is Pointer.
-        /// </summary>
-        DrawToolType activeTool = new DrawToolType();
+        //The active drawing tool
+        DrawToolType activeTool = DrawToolType.Pointer;
         Tool[] tools = new Tool[(int)DrawToolType.NumberOfDrawTools];
 
         string templateName;
