@@ -368,10 +368,10 @@ namespace BillTemplateTools
 
             // The panel is made at least as wide as its content and at least as wide as its
             // preferred layout width, so content is not clipped horizontally.
-            if ((p.Panel1.Width > p.Width))
+            if (p.Panel1.Width > p.Width)
                 p.Width = p.Panel1.Width;
 
-            if ((p.Size.Width < p.GetPreferredSize(p.Size).Width))
+            if (p.Size.Width < p.GetPreferredSize(p.Size).Width)
                 p.Size = p.GetPreferredSize(p.Size);
 
             // This assigns the handler with = rather than +=, so any previous move handler is

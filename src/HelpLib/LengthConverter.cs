@@ -167,7 +167,7 @@ namespace BillTemplateTools.HelpLib
 
         public static float HeightMillimetreToPixel(float millimetre, float DpiY)
         {
-            return (LengthConverter.MillimetreToInch(millimetre) * DpiY);
+            return LengthConverter.MillimetreToInch(millimetre) * DpiY;
         }
 
         public static float HeightInchToPixel(float inch, float DpiY)
